@@ -64,7 +64,7 @@ public class LoadFromJson : MonoBehaviour
 
     /// <summary>
     /// Returns the index of the first item whose name matches exactly, case included, after
-    /// applying the values to it. Throws if no item matches.
+    /// applying the values to it and to PlayerPrefs. Throws if no item matches.
     /// </summary>
     private int SetSaveStringSettings(List<TarkovLootableObjectSO> lootableObjectList, string itemName, int quantityNeeded, bool favorite)
     {
@@ -75,6 +75,10 @@ public class LoadFromJson : MonoBehaviour
             {
                 item.lootableItemsNeeded = quantityNeeded;
                 item.lootableItemFavorite = favorite;
+                // Stored under the keys the rows and LoadPlayerPrefs read, so the import stays.
+                PlayerPrefs.SetInt(item.lootableItemName + "CurrentCount", quantityNeeded);
+                PlayerPrefs.SetInt(item.lootableItemName + "Favorite", favorite ? 1 : 0);
+                PlayerPrefs.Save();
                 return i;
             }
             i++;
