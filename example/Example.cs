@@ -34,6 +34,7 @@ public static class Example
             if (words.Length == 2 && words[0] == "click" && int.TryParse(words[1], out int number) && number >= 1 && number <= buttons.Count)
             {
                 Click(number);
+                Run();
                 Console.Write(Screen());
             }
             else
@@ -79,7 +80,6 @@ public static class Example
     public static void Click(int number)
     {
         buttons[number - 1].onClick.Invoke();
-        Run();
     }
 
     /// <summary>
