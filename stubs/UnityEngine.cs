@@ -34,7 +34,7 @@ namespace UnityEngine
                 {
                     foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if ((field.IsPublic || field.IsDefined(typeof(SerializeField))))
+                        if (field.IsPublic || field.IsDefined(typeof(SerializeField)))
                         {
                             field.SetValue(pair.Value, CopyValue(field.GetValue(pair.Key), copies));
                         }
