@@ -131,14 +131,14 @@ public class ListItemTemplateGenerateList : MonoBehaviour
     private void SaveLootablesAmount()
     {
         // Two items with the same name share one saved count.
-        PlayerPrefs.SetInt(tarkovLootableObjectSO.lootableItemName.ToString() + "CurrentCount", currentCount);
+        PlayerPrefs.SetInt(tarkovLootableObjectSO.lootableItemName + "CurrentCount", currentCount);
         PlayerPrefs.Save();
     }
 
     private void SaveLootableFavorite()
     {
         // The star is stored as 1 or 0 because PlayerPrefs has no bool type.
-        string key = (tarkovLootableObjectSO.lootableItemName.ToString() + "Favorite");
+        string key = tarkovLootableObjectSO.lootableItemName + "Favorite";
 
         if (tarkovLootableObjectSO.lootableItemFavorite == true)
         {
@@ -154,12 +154,12 @@ public class ListItemTemplateGenerateList : MonoBehaviour
 
     private int GetLootablesAmountFromSave()
     {
-        return PlayerPrefs.GetInt(tarkovLootableObjectSO.lootableItemName.ToString() + "CurrentCount");
+        return PlayerPrefs.GetInt(tarkovLootableObjectSO.lootableItemName + "CurrentCount");
     }
 
     private bool GetLootablesFavoriteFromSave()
     {
-        if (PlayerPrefs.GetInt(tarkovLootableObjectSO.lootableItemName.ToString() + "Favorite") == 0)
+        if (PlayerPrefs.GetInt(tarkovLootableObjectSO.lootableItemName + "Favorite") == 0)
         {
             return false;
         }
@@ -175,7 +175,7 @@ public class ListItemTemplateGenerateList : MonoBehaviour
         // Start still read the item.
         if (tarkovLootableObjectSO != null)
         {
-            listItemNameText.text = tarkovLootableObjectSO.lootableItemName.ToString();
+            listItemNameText.text = tarkovLootableObjectSO.lootableItemName;
             listItemSprite.sprite = tarkovLootableObjectSO.lootableItemIcon;
         }
     }

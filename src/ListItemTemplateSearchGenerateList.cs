@@ -127,14 +127,14 @@ public class ListItemTemplateSearchGenerateList : MonoBehaviour
     private void SaveLootablesAmount()
     {
         // The key is the item name plus "CurrentCount", the same key LoadPlayerPrefs reads.
-        PlayerPrefs.SetInt(tarkovLootableObjectSO.lootableItemName.ToString() + "CurrentCount", currentCount);
+        PlayerPrefs.SetInt(tarkovLootableObjectSO.lootableItemName + "CurrentCount", currentCount);
         PlayerPrefs.Save();
     }
 
     private void SaveLootableFavorite()
     {
         // 1 means starred and 0 means not. Any nonzero value reads back as starred.
-        string key = (tarkovLootableObjectSO.lootableItemName.ToString() + "Favorite");
+        string key = tarkovLootableObjectSO.lootableItemName + "Favorite";
 
         if (tarkovLootableObjectSO.lootableItemFavorite == true)
         {
@@ -150,12 +150,12 @@ public class ListItemTemplateSearchGenerateList : MonoBehaviour
 
     private int GetLootablesAmountFromSave()
     {
-        return PlayerPrefs.GetInt(tarkovLootableObjectSO.lootableItemName.ToString() + "CurrentCount");
+        return PlayerPrefs.GetInt(tarkovLootableObjectSO.lootableItemName + "CurrentCount");
     }
 
     private bool GetLootablesFavoriteFromSave()
     {
-        if(PlayerPrefs.GetInt(tarkovLootableObjectSO.lootableItemName.ToString() + "Favorite") == 0)
+        if(PlayerPrefs.GetInt(tarkovLootableObjectSO.lootableItemName + "Favorite") == 0)
         {
             return false;
         }
@@ -169,7 +169,7 @@ public class ListItemTemplateSearchGenerateList : MonoBehaviour
     {
         if (tarkovLootableObjectSO != null)
         {
-            listItemNameText.text = tarkovLootableObjectSO.lootableItemName.ToString();
+            listItemNameText.text = tarkovLootableObjectSO.lootableItemName;
             listItemSprite.sprite = tarkovLootableObjectSO.lootableItemIcon;
         }
     }

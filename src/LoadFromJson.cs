@@ -44,10 +44,10 @@ public class LoadFromJson : MonoBehaviour
             // Split the list before the : so we can find out what item we are dealing with e.g Moonshine:10,True
             // itemNameAndSettings[0] will equal "Moonshine", itemNameAndSettings[1] will equal "10,True"
             List<string> itemNameAndSettings = itemInFile.Split(":").ToList();
-            string itemName = itemNameAndSettings[0].ToString();
-            List<string> quantityNeededAndFavorite = itemNameAndSettings[1].ToString().Split(",").ToList();
-            string quantityNeeded = quantityNeededAndFavorite[0].ToString();
-            string favourited = quantityNeededAndFavorite[1].ToString();
+            string itemName = itemNameAndSettings[0];
+            List<string> quantityNeededAndFavorite = itemNameAndSettings[1].Split(",").ToList();
+            string quantityNeeded = quantityNeededAndFavorite[0];
+            string favourited = quantityNeededAndFavorite[1];
             
             // We then split it further to grab the two individual bits. quantityNeededAndFavorite[0] will equal "10", quantityNeededAndFavorite[1] will equal "True"
             // We then pass our list into a method, the item name, the quantity needed and if the item has been favourite (remaining bits)

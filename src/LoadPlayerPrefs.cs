@@ -21,13 +21,12 @@ public class LoadPlayerPrefs : MonoBehaviour
     {
         foreach (TarkovLootableObjectSO tarkovLootableObject in allTarkovItems)
         {
-            string key1 = (tarkovLootableObject.lootableItemName.ToString() + "CurrentCount");
             // A key that was never saved reads as 0, so a new item starts with nothing needed and
             // no star.
-            tarkovLootableObject.lootableItemsNeeded = PlayerPrefs.GetInt(key1);
+            tarkovLootableObject.lootableItemsNeeded = PlayerPrefs.GetInt(tarkovLootableObject.lootableItemName + "CurrentCount");
 
             // Any nonzero stored value counts as starred, matching how rows write 1 or 0.
-            if (PlayerPrefs.GetInt(tarkovLootableObject.lootableItemName.ToString() + "Favorite") == 0)
+            if (PlayerPrefs.GetInt(tarkovLootableObject.lootableItemName + "Favorite") == 0)
             {
                 tarkovLootableObject.lootableItemFavorite = false;
             }
@@ -41,10 +40,9 @@ public class LoadPlayerPrefs : MonoBehaviour
 
     private void LoadPreferenceForOne (TarkovLootableObjectSO tarkovLootableObjectSO)
     {
-        string key1 = (tarkovLootableObjectSO.lootableItemName.ToString() + "CurrentCount");
-        tarkovLootableObjectSO.lootableItemsNeeded = PlayerPrefs.GetInt(key1);
+        tarkovLootableObjectSO.lootableItemsNeeded = PlayerPrefs.GetInt(tarkovLootableObjectSO.lootableItemName + "CurrentCount");
 
-        if (PlayerPrefs.GetInt(tarkovLootableObjectSO.lootableItemName.ToString() + "Favorite") == 0)
+        if (PlayerPrefs.GetInt(tarkovLootableObjectSO.lootableItemName + "Favorite") == 0)
         {
             tarkovLootableObjectSO.lootableItemFavorite = false;
         }

@@ -48,7 +48,7 @@ public class SaveToJson : MonoBehaviour
         {
             // A name containing ':' , ',' or "###" would produce a line the importer splits
             // wrongly.
-            string saveString = tarkovItem.lootableItemName + ":" + (tarkovItem.lootableItemsNeeded).ToString() + "," + (tarkovItem.lootableItemFavorite).ToString();
+            string saveString = tarkovItem.lootableItemName + ":" + tarkovItem.lootableItemsNeeded + "," + tarkovItem.lootableItemFavorite;
 
             saveStrings[saveStringIndex] = saveString;
             saveStringIndex++;
