@@ -30,7 +30,7 @@ public class LoadFromJson : MonoBehaviour
     private void LoadFromFile()
     {
         // Load the list from a text file.
-        List<string> splitFileNamesAndPreferences= File.ReadAllText(Path.Combine(Application.dataPath + "/../savedPreferences.txt")).Split("###").ToList();
+        List<string> splitFileNamesAndPreferences= File.ReadAllText(Application.dataPath + "/../savedPreferences.txt").Split("###").ToList();
 
 
         // A copy, so that matched items can be removed without touching the serialized list. Each

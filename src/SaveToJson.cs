@@ -56,7 +56,7 @@ public class SaveToJson : MonoBehaviour
 
         string saveStringText = string.Join(saveSeparator, saveStrings);
         // This overwrites the whole file each time.
-        File.WriteAllText(Path.Combine(Application.dataPath + "/../savedPreferences.txt"), saveStringText);
+        File.WriteAllText(Application.dataPath + "/../savedPreferences.txt", saveStringText);
 
     }
 }
