@@ -59,9 +59,9 @@ public class ScrollableListAllItemsPage : MonoBehaviour
     {
         foreach (TarkovLootableObjectSO tarkovLootableObjectSO in allItemsList)
         {
-            GameObject listItemTemplateTransform = Instantiate(listItemTemplate, listItemTemplateParent);
-            listItemTemplateTransform.gameObject.SetActive(true);
-            ListItemTemplateGenerateList listItemTemplateGenerateList = listItemTemplateTransform.GetComponent<ListItemTemplateGenerateList>();
+            GameObject listItem = Instantiate(listItemTemplate, listItemTemplateParent);
+            listItem.SetActive(true);
+            ListItemTemplateGenerateList listItemTemplateGenerateList = listItem.GetComponent<ListItemTemplateGenerateList>();
             // This is set right after Instantiate so the row's Start can see it.
             listItemTemplateGenerateList.tarkovLootableObjectSO = tarkovLootableObjectSO;
         }

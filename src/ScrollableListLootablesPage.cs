@@ -111,13 +111,13 @@ public class ScrollableListLootablesPage : MonoBehaviour
             if (tarkovLootableObjectSO.lootableItemFavorite == true && tarkovLootableObjectSO.lootableItemsNeeded > 0)
             {
                 // instaniate item templates for each one available
-                GameObject listItemTemplateTransform = Instantiate(listItemTemplate, listItemTemplateParent);
-                listItemTemplateTransform.gameObject.SetActive(true);
-                ListItemTemplateGenerateList listItemTemplateGenerateList = listItemTemplateTransform.GetComponent<ListItemTemplateGenerateList>();
+                GameObject listItem = Instantiate(listItemTemplate, listItemTemplateParent);
+                listItem.SetActive(true);
+                ListItemTemplateGenerateList listItemTemplateGenerateList = listItem.GetComponent<ListItemTemplateGenerateList>();
                 listItemTemplateGenerateList.tarkovLootableObjectSO = tarkovLootableObjectSO;
 
                 // add list items to a list of all generated list items
-                listItemsList.Add(listItemTemplateTransform);
+                listItemsList.Add(listItem);
 
             }
         }
@@ -127,13 +127,13 @@ public class ScrollableListLootablesPage : MonoBehaviour
             if(tarkovLootableObjectSO.lootableItemFavorite != true && tarkovLootableObjectSO.lootableItemsNeeded > 0)
             {
                 // instaniate item templates for each one available
-                GameObject listItemTemplateTransform = Instantiate(listItemTemplate, listItemTemplateParent);
-                listItemTemplateTransform.gameObject.SetActive(true);
-                ListItemTemplateGenerateList listItemTemplateGenerateList = listItemTemplateTransform.GetComponent<ListItemTemplateGenerateList>();
+                GameObject listItem = Instantiate(listItemTemplate, listItemTemplateParent);
+                listItem.SetActive(true);
+                ListItemTemplateGenerateList listItemTemplateGenerateList = listItem.GetComponent<ListItemTemplateGenerateList>();
                 listItemTemplateGenerateList.tarkovLootableObjectSO = tarkovLootableObjectSO;
 
                 // add list items to a list of all generated list items
-                listItemsList.Add(listItemTemplateTransform);
+                listItemsList.Add(listItem);
 
             }
         }

@@ -131,7 +131,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; }
-        public GameObject gameObject => this;
         public bool activeSelf { get; internal set; } = true;
 
         /// <summary>A detached or destroyed object, or one of an unloaded scene, is not active.</summary>
