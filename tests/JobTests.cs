@@ -11,7 +11,7 @@ using Xunit;
 // PlayerPrefs, the loaded scene and the working directory are shared: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job of ../shared/JOBS.md, then the rules they rest on, through the example's scenes.</summary>
+/// <summary>One test a job, then the rules they rest on, through the example's scenes.</summary>
 public class JobTests : IDisposable
 {
     private readonly string directory = Directory.CreateTempSubdirectory().FullName;
